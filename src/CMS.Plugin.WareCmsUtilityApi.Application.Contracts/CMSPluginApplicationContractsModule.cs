@@ -1,0 +1,7 @@
+using Volo.Abp.Modularity;
+
+namespace CMS.Plugin.WareCmsUtilityApi.Application.Contracts;
+
+public class CMSPluginApplicationContractsModule : AbpModule
+{
+}

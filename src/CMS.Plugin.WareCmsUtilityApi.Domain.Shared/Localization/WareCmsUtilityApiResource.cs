@@ -1,0 +1,5 @@
+namespace CMS.Plugin.WareCmsUtilityApi.Domain.Shared.Localization;
+
+public class WareCmsUtilityApiResource
+{
+}

@@ -1,0 +1,5 @@
+namespace CMS.Plugin.WareCmsUtilityApi.Domain.Data;
+
+public interface ICMSPluginDapperRepository
+{
+}

@@ -1,2 +1,2 @@
-// Stands in for the CMS maker's CmsQueryExtensions, of which the plug-in uses only the namespace.
+// Stands in for the CMS maker's CmsQueryExtensions: only its namespace is used.
 namespace CmsQueryExtensions;

@@ -2,6 +2,4 @@ using Volo.Abp.Modularity;
 
 namespace CMS.Plugin.WareCmsUtilityApi.Domain;
 
-public class CMSPluginDomainModule : AbpModule
-{
-}
+public class CMSPluginDomainModule : AbpModule;

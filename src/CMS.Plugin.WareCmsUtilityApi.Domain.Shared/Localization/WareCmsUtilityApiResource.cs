@@ -1,5 +1,3 @@
 namespace CMS.Plugin.WareCmsUtilityApi.Domain.Shared.Localization;
 
-public class WareCmsUtilityApiResource
-{
-}
+public class WareCmsUtilityApiResource;

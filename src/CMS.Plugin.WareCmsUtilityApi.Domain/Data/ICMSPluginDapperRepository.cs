@@ -1,5 +1,3 @@
 namespace CMS.Plugin.WareCmsUtilityApi.Domain.Data;
 
-public interface ICMSPluginDapperRepository
-{
-}
+public interface ICMSPluginDapperRepository;

@@ -10,3 +10,13 @@ public abstract class SampleCreateOrUpdateDtoBase : ExtensibleObject
 
     public string Remark { get; set; }
 }
+
+public class SampleCreateDto : SampleCreateOrUpdateDtoBase
+{
+    public int? Sort { get; set; }
+}
+
+public class SampleUpdateDto : SampleCreateOrUpdateDtoBase
+{
+    public string ConcurrencyStamp { get; set; }
+}

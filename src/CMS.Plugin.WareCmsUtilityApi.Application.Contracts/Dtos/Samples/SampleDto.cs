@@ -16,13 +16,5 @@ public class SampleDto : ExtensibleEntityDto<Guid>
 
     public string ConcurrencyStamp { get; set; }
 
-    public Dictionary<string, object> GetExportData()
-    {
-        return new Dictionary<string, object>
-        {
-            ["编号"] = Code,
-            ["名称"] = Name,
-            ["备注"] = Remark
-        };
-    }
+    public Dictionary<string, object> GetExportData() => new() { ["编号"] = Code, ["名称"] = Name, ["备注"] = Remark };
 }

@@ -131,7 +131,7 @@ public class SampleAppServiceTests
     {
         var a = await Create("a");
 
-        await _service.ImportAsync(new() { Samples = [new() { Code = "x", Name = "a" }, new() { Code = "b", Name = "b" }, new()] });
+        await _service.ImportAsync(new() { Samples = [new() { Code = "x", Name = "a" }, new() { Code = "b", Name = "b" }, new(), new()] });
 
         Assert.Equal(("a,b", "x"), (await Names(), (await _service.GetAsync(a.Id)).Code));
         var duplicate = await Assert.ThrowsAsync<UserFriendlyException>(() => _service.ImportAsync(new() { Samples = [new() { RowIndex = 2, Name = "x" }, new() { RowIndex = 3, Name = "x" }] }));

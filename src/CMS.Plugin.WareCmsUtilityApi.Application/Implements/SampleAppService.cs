@@ -262,7 +262,7 @@ namespace CMS.Plugin.WareCmsUtilityApi.Application.Implements
 
             if (input.Samples != null && input.Samples.Any())
             {
-                var duplicateSamples = input.Samples.GroupBy(x => x.Name).Where(x => x.Count() > 1).ToList();
+                var duplicateSamples = input.Samples.Where(x => !x.Name.IsNullOrWhiteSpace()).GroupBy(x => x.Name).Where(x => x.Count() > 1).ToList();
 
                 if (duplicateSamples?.Any() == true)
                 {

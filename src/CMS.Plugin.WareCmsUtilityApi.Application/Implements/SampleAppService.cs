@@ -65,10 +65,8 @@ namespace CMS.Plugin.WareCmsUtilityApi.Application.Implements
 
             var specification = new SampleSpecification(input.Name);
 
-            var filter = input.Filter;
-
-            var count = await _sampleRepository.GetCountAsync(filter, specification);
-            var list = await _sampleRepository.GetListAsync(input.Sorting, input.MaxResultCount, input.SkipCount, filter, specification);
+            var count = await _sampleRepository.GetCountAsync(input.Filter, specification);
+            var list = await _sampleRepository.GetListAsync(input.Sorting, input.MaxResultCount, input.SkipCount, input.Filter, specification);
 
             return new PagedResultDto<SampleDto>(count, ObjectMapper.Map<List<Sample>, List<SampleDto>>(list));
         }
